@@ -64,7 +64,7 @@ public sealed class Graph : MonoBehaviour
                 {
                     if (dictVertices[cube].ContainsKey(neighbour))
                     {
-                        Debug.LogWarning("Key " + start.name + " already contains value " + finish.name + ".");
+                        Debug.LogWarning("Key " + cube.name + " already contains value " + neighbour.name + ".");
                     }
 
                     else
