@@ -119,8 +119,8 @@ public static class Program
         var test = GameObject.Find("Test");
         if (test)
             Console.WriteLine("  Test at " + test.transform.position);
-        var loader = GameObject.Find("Loader");
-        if (loader && loader.GetComponent<LevelLoader>().LoadingScreen.activeSelf)
-            Console.WriteLine("  loading " + loader.GetComponent<LevelLoader>().ProgressText.text);
+        var loader = GameObject.Find("Loader")?.GetComponent<LevelLoader>();
+        if (loader && loader.LoadingScreen.activeSelf)
+            Console.WriteLine("  loading " + loader.ProgressText.text);
     }
 }
