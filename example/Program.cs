@@ -85,14 +85,16 @@ public static class Program
     /// <summary>The left button goes down for one frame where the object shows through the main camera.</summary>
     private static void Click(string name)
     {
-        var target = GameObject.Find(name);
-        if (!target || !Camera.main)
+        var target = Find<Transform>(name);
+        if (!target)
+            return;
+        if (!Camera.main)
         {
-            Console.WriteLine(target ? "No main camera in the scene." : "No object named '" + name + "' in the scene.");
+            Console.WriteLine("No main camera in the scene.");
             return;
         }
 
-        Input.Click(Camera.main.WorldToScreenPoint(target.transform.position));
+        Input.Click(Camera.main.WorldToScreenPoint(target.position));
         PlayerLoop.RunFrame(FrameTime);
     }
 

@@ -112,16 +112,15 @@ public static class Scenes
         second.costToNeigh.Add(cost);
     }
 
-    public static StationScript MakeStation(Cube cube, string color)
+    public static void MakeStation(Cube cube, string color)
     {
         var station = cube.gameObject.AddComponent<StationScript>();
         station.color = color;
         station.actualCheckable = Make(color + "Light", cube.transform);
         station.actualCheckable.AddComponent<MeshRenderer>().material = new Material {name = color};
-        return station;
     }
 
-    public static PlayerMotor MakePlayer(string name, int id, float speed, Cube start)
+    public static void MakePlayer(string name, int id, float speed, Cube start)
     {
         var go = Make(name);
         go.tag = "Player";
@@ -132,7 +131,6 @@ public static class Scenes
         motor.currCube = start;
         motor.audio = go.AddComponent<AudioSource>();
         go.AddComponent<Animator>();
-        return motor;
     }
 
     #endregion

@@ -52,8 +52,7 @@ namespace UnityEngine
         }
 
         private static IEnumerable<MonoBehaviour> Scripts() =>
-            GameObject.all.Where(g => g.activeInHierarchy).SelectMany(g => g.components).OfType<MonoBehaviour>()
-                .Where(m => m.awoken);
+            GameObject.ActiveComponents<MonoBehaviour>(GameObject.all).Where(m => m.awoken);
     }
 
     public static class Time
@@ -156,8 +155,7 @@ namespace UnityEngine
         {
             hit = default;
             var nearest = float.PositiveInfinity;
-            foreach (var box in GameObject.all.Where(g => g.activeInHierarchy).SelectMany(g => g.components)
-                         .OfType<BoxCollider>())
+            foreach (var box in GameObject.ActiveComponents<BoxCollider>(GameObject.all))
             {
                 var distance = box.Intersect(ray);
                 if (distance >= nearest)

@@ -156,13 +156,16 @@ namespace UnityEngine
         /// <summary>Calls Awake once on each script of the active objects among these.</summary>
         internal static void Wake(IEnumerable<GameObject> objects)
         {
-            foreach (var script in objects.Where(g => g.activeInHierarchy).SelectMany(g => g.components)
-                         .OfType<MonoBehaviour>().Where(m => !m.awoken).ToList())
+            foreach (var script in ActiveComponents<MonoBehaviour>(objects).Where(m => !m.awoken).ToList())
             {
                 script.awoken = true;
                 script.Call("Awake");
             }
         }
+
+        /// <summary>The components of type T on the active objects among these.</summary>
+        internal static IEnumerable<T> ActiveComponents<T>(IEnumerable<GameObject> objects) =>
+            objects.Where(g => g.activeInHierarchy).SelectMany(g => g.components).OfType<T>();
 
         internal GameObject Clone(Transform parent)
         {
