@@ -24,9 +24,9 @@ public class LevelRotator : MonoBehaviour
             Input.GetKeyDown(KeyCode.Q) ? -1 : Input.GetKeyDown(KeyCode.D) ? 1 :  0;
             
         float yAngle = transform.rotation.eulerAngles.y;
-        // This is an exact float comparison, so input counts only once MoveTowards has landed
-        // exactly on the target.
-        if (yAngle == targetAngles.y)
+        // The angle read back from the rotation carries float rounding, so arrival is an
+        // approximate comparison: input counts only once MoveTowards has landed on the target.
+        if (Mathf.Approximately(yAngle, targetAngles.y))
         {
             if (horizontalInput != 0)
             {

@@ -58,7 +58,10 @@ public class JobTests
         Program.Run(0.5f);
         Assert.InRange(level.transform.eulerAngles.y, 40f, 50f);
         Program.Run(1f);
-        Assert.Equal(90f, level.transform.eulerAngles.y);
+        Assert.Equal(90f, level.transform.eulerAngles.y, 0.001f);
+        Program.Execute("key D");
+        Program.Run(1.1f);
+        Assert.Equal(180f, level.transform.eulerAngles.y, 0.001f);
     }
 
     [Fact]

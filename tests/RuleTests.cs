@@ -38,7 +38,7 @@ public class RuleTests
         Program.Run(0.5f);
         Program.Execute("key D");
         Program.Run(1f);
-        Assert.Equal(90f, rotator.transform.eulerAngles.y);
+        Assert.Equal(90f, rotator.transform.eulerAngles.y, 0.001f);
         rotator.enableRotation = false;
         Program.Execute("key D");
         Assert.Equal(90f, rotator.targetAngles.y);
@@ -49,7 +49,7 @@ public class RuleTests
             Program.Run(1.1f);
         }
 
-        Assert.Equal(270f, rotator.transform.eulerAngles.y);
+        Assert.Equal(270f, rotator.transform.eulerAngles.y, 0.001f);
         Assert.Equal(270f, rotator.targetAngles.y);
     }
 

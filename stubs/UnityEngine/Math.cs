@@ -88,16 +88,20 @@ namespace UnityEngine
                 : From(NQuaternion.Slerp(from.ToNumerics(), to.ToNumerics(), (float) Math.Min(1, maxDegreesDelta / angle)));
         }
 
-        /// <summary>The Euler angles (Z, X, then Y) in 0..360.</summary>
-        public Vector3 eulerAngles =>
-            new Vector3(Degrees(Math.Asin(Math.Clamp(2.0 * (w * x - y * z), -1, 1))),
-                Degrees(Math.Atan2(2.0 * (x * z + w * y), 1 - 2.0 * (x * x + y * y))),
-                Degrees(Math.Atan2(2.0 * (x * y + w * z), 1 - 2.0 * (x * x + z * z))));
-
         /// <summary>
-        /// Rounded to 1e-4 so that float error does not show: a level turned to 90 reads back 90.
+        /// The Euler angles (Z, X, then Y) in 0..360, worked out in float as the engine does, so
+        /// they carry its rounding: a turn to 90 reads back 89.99999.
         /// </summary>
-        private static float Degrees(double radians) => (float) ((Math.Round(radians * Rad2Deg, 4) % 360 + 360) % 360);
+        public Vector3 eulerAngles =>
+            new Vector3(Degrees(MathF.Asin(Math.Clamp(2f * (w * x - y * z), -1f, 1f))),
+                Degrees(MathF.Atan2(2f * (x * z + w * y), 1f - 2f * (x * x + y * y))),
+                Degrees(MathF.Atan2(2f * (x * y + w * z), 1f - 2f * (x * x + z * z))));
+
+        private static float Degrees(float radians)
+        {
+            var degrees = radians * (180f / MathF.PI);
+            return degrees < 0f ? degrees + 360f : degrees;
+        }
 
         private NQuaternion ToNumerics() => new NQuaternion(x, y, z, w);
         private static Quaternion From(NQuaternion q) => new Quaternion(q.X, q.Y, q.Z, q.W);
@@ -108,5 +112,9 @@ namespace UnityEngine
         public static float Abs(float f) => Math.Abs(f);
         public static float Sign(float f) => f >= 0f ? 1f : -1f;
         public static float Clamp01(float value) => Math.Clamp(value, 0f, 1f);
+
+        /// <summary>True when the two differ by no more than float rounding of their size.</summary>
+        public static bool Approximately(float a, float b) =>
+            Math.Abs(a - b) < Math.Max(1e-6f * Math.Max(Math.Abs(a), Math.Abs(b)), 1e-30f);
     }
 }
