@@ -46,8 +46,7 @@ public class RotateCubes : MonoBehaviour
             // range.
             if (Mathf.Abs(transform.localEulerAngles.y - targetAngle) > 0.3f)
             {
-                // transform.localRotation.x and .z are quaternion components, not angles.
-                transform.localRotation = Quaternion.RotateTowards(transform.localRotation, Quaternion.Euler(transform.localRotation.x, targetAngle, transform.localRotation.z), speed);
+                transform.localRotation = Quaternion.RotateTowards(transform.localRotation, Quaternion.Euler(transform.localEulerAngles.x, targetAngle, transform.localEulerAngles.z), speed);
             }
             else
             {
@@ -111,10 +110,10 @@ public class RotateCubes : MonoBehaviour
         }
         else
         {
-            // This branch still tests Y while rotating around X.
-            if (Mathf.Abs(transform.localEulerAngles.y - targetAngle) > 0.3f)
+            // Rotates around X, so arrival is tested on the X angle.
+            if (Mathf.Abs(transform.localEulerAngles.x - targetAngle) > 0.3f)
             {
-                transform.localRotation = Quaternion.RotateTowards(transform.localRotation, Quaternion.Euler(targetAngle, transform.localRotation.y, transform.localRotation.z), speed);
+                transform.localRotation = Quaternion.RotateTowards(transform.localRotation, Quaternion.Euler(targetAngle, transform.localEulerAngles.y, transform.localEulerAngles.z), speed);
             }
             else
             {

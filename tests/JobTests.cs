@@ -133,6 +133,13 @@ public class JobTests
         Assert.Equal(90f, GameObject.Find("Bridge").transform.localEulerAngles.y, 0.5f);
         Assert.Equal(0, GameManager.animationsPlaying);
         Assert.Equal(new[] {"G1", "G2", "F"}, Graph.ShortestPath(CubeNamed("T"), CubeNamed("F")).Select(c => c.name));
+        Program.Load(Scenes.Level);
+        GameObject.Find("Bridge").GetComponent<RotateCubes>().y = false;
+        Program.Execute("click T");
+        Program.Run(2.5f);
+
+        Assert.Equal(90f, GameObject.Find("Bridge").transform.localEulerAngles.x, 0.5f);
+        Assert.Equal(0, GameManager.animationsPlaying);
     }
 
     [Fact]
