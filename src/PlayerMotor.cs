@@ -299,10 +299,11 @@ public class PlayerMotor : MonoBehaviour
                 otherPlayerPath = player.GetComponent<PlayerMotor>();
             }
 
-            // Player 1 stops short so the two characters do not share a cube.
+            // Player 1 stops short of its path end when, after all stations are checked, it reaches
+            // the cube where the other player stands still.
             if (myId == 1)
             {
-                if (otherPlayerPath != null && otherPlayerPath.path != null && index >= path.Count-3 && path[index] == otherPlayerPath.currCube && otherPlayerPath.path == null && GameManager.stationsNumberUnchecked <= 0)
+                if (otherPlayerPath != null && index >= path.Count-3 && path[index] == otherPlayerPath.currCube && otherPlayerPath.path == null && GameManager.stationsNumberUnchecked <= 0)
                 {
                     
                     settedDestination = false;
@@ -319,6 +320,8 @@ public class PlayerMotor : MonoBehaviour
                     settedDestination = false;
                     currCube = otherPlayerPath.previousCurrCube;
                     transform.SetParent(currCube.transform);
+                    MoveAndLook(currCube.transform.position + currCube.transform.up * (height * 0.5f + heightPadding),
+                        currCube.transform.localRotation, true);
            
 
                     ResetPath();

@@ -98,6 +98,26 @@ public class RuleTests
     }
 
     [Fact]
+    public void Player1StopsByTheOtherPlayerNearTheEndOfItsRoute()
+    {
+        Program.Load(Scenes.Level);
+        var motor = GameObject.Find("Player1").GetComponent<PlayerMotor>();
+
+        Program.Execute("click M");
+        Program.Run(1f);
+        GameManager.color = "Orange";
+        Program.Execute("click T");
+        Program.Run(2f);
+        Assert.Equal("B", motor.currCube.name);
+        Assert.True(Vector3.Distance(CubeNamed("B").transform.position + Vector3.up * 0.55f, motor.transform.position) <= 0.1f);
+        Program.Execute("click S");
+        GameManager.stationsNumberUnchecked = 0;
+        Program.Run(2f);
+
+        Assert.Equal("M", motor.currCube.name);
+    }
+
+    [Fact]
     public void LastStationSetsBothAndParticlesGoOnlyToUncheckedStations()
     {
         Program.Load(Scenes.Level);
