@@ -38,9 +38,8 @@ public class TurnRotation : MonoBehaviour
         // unchanged.
         var value = rotate.SetNewAngle(valuesSeq[index]);
 
-        if (!value) return;
-
-        index++;
+        if (value)
+            index++;
         index = index >= valuesSeq.Count ? 0 : index;
 
         if (playersColList.Count > 0)
