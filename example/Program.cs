@@ -115,7 +115,7 @@ public static class Program
         var level = GameObject.FindGameObjectWithTag("Level");
         if (level)
             Console.WriteLine(string.Format(CultureInfo.InvariantCulture,
-                "  level Y angle {0}, colour {1}, {2} station(s) unchecked, {3:F1} s left",
+                "  level Y angle {0:0.##}, colour {1}, {2} station(s) unchecked, {3:F1} s left",
                 level.transform.eulerAngles.y, GameManager.color, GameManager.stationsNumberUnchecked,
                 GameObject.FindGameObjectWithTag("GameManager").GetComponent<GameManager>().timeRemaining));
         var test = GameObject.Find("Test");
