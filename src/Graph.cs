@@ -82,9 +82,9 @@ public sealed class Graph : MonoBehaviour
             return;
         }
         string str = "Cube list : ";
-        foreach (var Cube in cubes)
+        foreach (var cube in cubes)
         {
-            str += Cube.name + " => ";
+            str += cube.name + " => ";
         }
 
         str += "done";
@@ -161,10 +161,10 @@ public sealed class Graph : MonoBehaviour
                 // Skips neighbours that have no outgoing edges themselves and so were never given
                 // a distance.
                 if (!distances.ContainsKey(neighbourCube.Key)) continue;
-                var temp = distances[min] + DEFAULT_VALUE;
-                if (temp < distances[neighbourCube.Key])
+                var newDistance = distances[min] + DEFAULT_VALUE;
+                if (newDistance < distances[neighbourCube.Key])
                 {
-                    distances[neighbourCube.Key] = temp;
+                    distances[neighbourCube.Key] = newDistance;
                     previous[neighbourCube.Key] = min;
                 }
             }
@@ -187,14 +187,14 @@ public sealed class Graph : MonoBehaviour
             return;
         }
 
-        foreach (var Cube in vertices)
+        foreach (var cube in vertices)
         {
-            string str = Cube.name + " => (";
-            foreach (var neighbourCube in Cube.neighbourCubesList)
+            string str = cube.name + " => (";
+            foreach (var neighbourCube in cube.neighbourCubesList)
             {
                 if (neighbourCube == null)
                 {
-                    Debug.LogError(Cube.name);
+                    Debug.LogError(cube.name);
                     continue;
                 }
 
