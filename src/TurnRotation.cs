@@ -36,9 +36,7 @@ public class TurnRotation : MonoBehaviour
 
         // The sequence advances only if a rotation actually began. A busy rotator leaves the index
         // unchanged.
-        var value = rotate.SetNewAngle(valuesSeq[index]);
-
-        if (value)
+        if (rotate.SetNewAngle(valuesSeq[index]))
             index++;
         index = index >= valuesSeq.Count ? 0 : index;
 
