@@ -123,7 +123,7 @@ public class RotateCubes : MonoBehaviour
                     GameManager.animationsPlaying--;
                     index++;
                     // Stages alternate between 0 and 1. The stage only advances in the non-Y mode.
-                    index = index >= 2 ? index = 0 : index;
+                    index = index >= 2 ? 0 : index;
                 }
             }
         }
