@@ -289,21 +289,21 @@ public class PlayerMotor : MonoBehaviour
                 return;
             }
             
-            PlayerMotor    otherPlayerPath = null;
+            PlayerMotor    otherPlayerMotor = null;
             
             foreach (var player in GameManager.playersList)
             {
 
                 if (player == gameObject)
                     continue;
-                otherPlayerPath = player.GetComponent<PlayerMotor>();
+                otherPlayerMotor = player.GetComponent<PlayerMotor>();
             }
 
             // Player 1 stops short of its path end when, after all stations are checked, it reaches
             // the cube where the other player stands still.
             if (myId == 1)
             {
-                if (otherPlayerPath != null && index >= path.Count-3 && path[index] == otherPlayerPath.currCube && otherPlayerPath.path == null && GameManager.stationsNumberUnchecked <= 0)
+                if (otherPlayerMotor != null && index >= path.Count-3 && path[index] == otherPlayerMotor.currCube && otherPlayerMotor.path == null && GameManager.stationsNumberUnchecked <= 0)
                 {
                     
                     settedDestination = false;
@@ -315,10 +315,10 @@ public class PlayerMotor : MonoBehaviour
                 
                 // If player 1 lands where the other player stands one step before the end, it is
                 // moved back to the other player's previous cube.
-                if (otherPlayerPath != null && index == path.Count - 2 && otherPlayerPath.currCube == currCube)
+                if (otherPlayerMotor != null && index == path.Count - 2 && otherPlayerMotor.currCube == currCube)
                 {
                     settedDestination = false;
-                    currCube = otherPlayerPath.previousCurrCube;
+                    currCube = otherPlayerMotor.previousCurrCube;
                     transform.SetParent(currCube.transform);
                     MoveAndLook(currCube.transform.position + currCube.transform.up * (height * 0.5f + heightPadding),
                         currCube.transform.localRotation, true);
