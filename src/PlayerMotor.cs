@@ -201,8 +201,7 @@ public class PlayerMotor : MonoBehaviour
 
             else
             {
-                var desto = GetMagicalToGreaterY(path[index].transform.position);
-                MoveAndLook(desto + path[index].transform.up * (height * 0.5f + heightPadding),
+                MoveAndLook(GetMagicalToGreaterY(path[index].transform.position) + path[index].transform.up * (height * 0.5f + heightPadding),
                     path[index].transform.localRotation, true);
                 newDestinationPos = path[index].transform.position;
             }
