@@ -47,11 +47,11 @@ public class StationScript : MonoBehaviour
             {
                 var particleSend = gm.particleStation;
 
-                var particleClone = new GameObject();
+                var particleTarget = new GameObject();
 
-                particleClone.transform.position = station.transform.position + Vector3.up * 3f;
+                particleTarget.transform.position = station.transform.position + Vector3.up * 3f;
 
-                particleSend.GetComponent<EffectSettings>().Target = particleClone;
+                particleSend.GetComponent<EffectSettings>().Target = particleTarget;
                 particleSend.GetComponent<EffectSettings>().InstanceBehaviour =
                     EffectSettings.DeactivationEnum.DestroyAfterTime;
                 particleSend.GetComponent<EffectSettings>().DestroyTimeDelay = 7f;
