@@ -2,10 +2,10 @@ using System.Linq;
 using UnityEngine;
 using UnityEngine.SceneManagement;
 using Xunit;
-using static JobTests;
+using static FeatureTests;
 
 /// <summary>
-/// The rules the jobs rest on, related cases grouped, played on the example's level.
+/// The rules the features rest on, related cases grouped, played on the example's level.
 /// </summary>
 public class RuleTests
 {

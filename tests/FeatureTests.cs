@@ -8,9 +8,9 @@ using Xunit;
 [assembly: CollectionBehavior(DisableTestParallelization = true)]
 
 /// <summary>
-/// One test a job, played on the example's scenes through its commands, as the start runs them.
+/// One test a feature, played on the example's scenes through its commands, as the start runs them.
 /// </summary>
-public class JobTests
+public class FeatureTests
 {
     #region Helpers
 
