@@ -100,7 +100,7 @@ namespace UnityEngine
         private static float Degrees(float radians)
         {
             var degrees = radians * (180f / MathF.PI);
-            return degrees < 0f ? degrees + 360f : degrees;
+            return degrees < 0f ? (degrees + 360f) % 360f : degrees;
         }
 
         private NQuaternion ToNumerics() => new NQuaternion(x, y, z, w);
